@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class IslandVisual : MonoBehaviour {
+
+	public Sprite[] islands;
+
+	// Use this for initialization
+	void Start () {
+		int count = islands.Length;
+		int picked = UnityEngine.Random.Range(0,count);
+		SpriteRenderer sr = GetComponent<SpriteRenderer>();
+		sr.sprite = islands[picked];
+		transform.Rotate(new Vector3(0,0,1),UnityEngine.Random.Range(0f,360f));
+	}
+
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
