@@ -145,10 +145,10 @@ public class AI : MonoBehaviour {
                 if (i.owner != OwnerData.Owner.None) { ownerMultiplier = 1.3f; }
                 PhantomIslandController phantIsland = gameManager.GetAfterIncoming(i);
                 debug += i.islandID + ": After incoming we expect " + phantIsland.Armies + " (" + phantIsland.owner + ").\n";
-                // In mode 2, any island projected to belong to a player other than Ally or None is
-                // skipped. In mode 1, Player2 skips islands going to Ally or Player2, and Player3
+                // In mode 2, any island projected to belong to a player other than Player1 or None is
+                // skipped. In mode 1, Player2 skips islands going to Player1 or Player2, and Player3
                 // or Player4 skip islands going to either of those two.
-                if (GameMode == 2 && phantIsland.owner != OwnerData.Owner.None && phantIsland.owner != OwnerData.Owner.Ally)
+                if (GameMode == 2 && phantIsland.owner != OwnerData.Owner.None && phantIsland.owner != OwnerData.Owner.Player1)
                 {
                     debug += "\t1vAll: Island will be owned by friendly.\n";
                     continue;
@@ -157,7 +157,7 @@ public class AI : MonoBehaviour {
                 {
                     if (owner == OwnerData.Owner.Player2)
                     {
-                        if (phantIsland.owner == OwnerData.Owner.Ally || phantIsland.owner == OwnerData.Owner.Player2)
+                        if (phantIsland.owner == OwnerData.Owner.Player1 || phantIsland.owner == OwnerData.Owner.Player2)
                         {
                             debug += "\t2v2: Island will be owned by friendly.\n";
                             continue;
