@@ -127,7 +127,7 @@ namespace UnityEngine
             T component = Activator.CreateInstance<T>();
             component.gameObject = this;
             components.Add(component);
-            if (Engine.Live(this)) component.Wake();
+            if (Engine.Live(this)) Engine.Wake(this);
             return component;
         }
 
