@@ -89,7 +89,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect => (float)Screen.width / Screen.height;
         public static Camera main => Object.FindObjectOfType<Camera>();
