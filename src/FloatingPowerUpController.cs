@@ -13,6 +13,7 @@ public class FloatingPowerUpController : OwnerData {
     public FloatingPowerUp PowerUpAvailable = FloatingPowerUp.None;
     private TMPro.TextMeshPro powerText;
     private MusicPlayer musicPlayer;
+    private bool collected;
 
     protected override void Start()
     {
@@ -77,6 +78,12 @@ public class FloatingPowerUpController : OwnerData {
     /// </summary>
     public void ReceiveAttack(PlaneController attackPlane)
     {
+        // A plane arriving in the same frame, before the destroy takes effect, finds it collected.
+        if (collected)
+        {
+            return;
+        }
+        collected = true;
         switch (PowerUpAvailable)
         {
             case FloatingPowerUp.Plus10:
