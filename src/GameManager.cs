@@ -259,7 +259,7 @@ public class GameManager : MonoBehaviour
                     IslandController newIsland = Instantiate(
                         islandPrefab,
                         potential,
-                        new Quaternion(0f, 0f, 0f, 0f),
+                        Quaternion.identity,
                         transform).GetComponent<IslandController>();
                     SetInitOwners(newIsland, i);
                 }
@@ -300,7 +300,7 @@ public class GameManager : MonoBehaviour
             FloatingPowerUpController fpu = Instantiate(
                 FPUPrefab,
                 potential,
-                new Quaternion(0f, 0f, 0f, 0f),
+                Quaternion.identity,
                 transform).GetComponent<FloatingPowerUpController>();
         }
 
