@@ -95,6 +95,7 @@ public class PlaneController : OwnerData{
 				Instantiate(Explosion,enemyPlane.transform.position,Quaternion.identity);
 				gameManager.PlayInterceptSound();
 			} else if (enemyPlane.Armies == Armies){
+				enemyPlane.SetArmies(0);
 				Destroy(enemyPlane.gameObject);
 				Instantiate(Explosion,enemyPlane.transform.position,Quaternion.identity);
 				Destroy(transform.gameObject);
