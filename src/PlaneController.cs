@@ -123,7 +123,7 @@ public class PlaneController : OwnerData{
 		} else {
 			float randomDist = 10f;
 			turningTarget.x = transform.position.x + (transform.forward.x * randomDist);
-			turningTarget.y = transform.position.y + (transform.forward.x * randomDist);
+			turningTarget.y = transform.position.y + (transform.forward.y * randomDist);
 			turningTarget.z = transform.position.z;
 		}
 		Target = GetComponentInParent<IslandController>();
