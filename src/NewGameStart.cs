@@ -12,7 +12,7 @@ public class NewGameStart : MonoBehaviour {
 	private float timeElapsed;
 	// Use this for initialization
 	void Start () {
-		timeElapsed = Time.time;
+		timeElapsed = 0f;
 	}
 	
 	// Update is called once per frame
