@@ -26,11 +26,11 @@ public class GUISelectionBox : MonoBehaviour
         
         if (Input.GetMouseButton(0))
         {            
-            Vector2 currentMosuePosition = TranslateClickPosition(Input.mousePosition);
+            Vector2 currentMousePosition = TranslateClickPosition(Input.mousePosition);
 
-            finalClickPosition = currentMosuePosition;
+            finalClickPosition = currentMousePosition;
 
-            Vector2 currentSize = currentMosuePosition - initialClickPosition;
+            Vector2 currentSize = currentMousePosition - initialClickPosition;
             float width = currentSize.x;
             float height = currentSize.y;
 
@@ -68,7 +68,7 @@ public class GUISelectionBox : MonoBehaviour
     private Vector2 TranslateClickPosition(Vector2 mousePosition)
     {
         float newX = 2048 * ((mousePosition.x / Screen.width) - 0.5f);
-        float newY = 1536 * ((mousePosition.y / Screen.height) - 0.5f) / (Camera.main.aspect / (float)1.3333334);
+        float newY = 1536 * ((mousePosition.y / Screen.height) - 0.5f) / (Camera.main.aspect / 1.3333334f);
         return new Vector2(newX, newY);
     }
 }
