@@ -56,7 +56,7 @@ public class OptionsController : MonoBehaviour {
 		PlayerPrefsManager.SetMode(modeDropDown.value);
 		PlayerPrefsManager.SetDifficulty(difficultyDropDown.value);
 	
-		global::LevelManager.LoadLevel("01a Start Menu");
+		LevelManager.LoadLevel("01a Start Menu");
 	}
 
 	public void Return(){
@@ -68,7 +68,7 @@ public class OptionsController : MonoBehaviour {
 		graphicsDropDown.value = PlayerPrefsManager.GetGraphics();
 
 
-		global::LevelManager.LoadLevel("01a Start Menu");
+		LevelManager.LoadLevel("01a Start Menu");
 	}
 	public void SetMusicVolume(float val){
 		musicPlayer.SetMusicVolume(val);
