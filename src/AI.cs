@@ -113,7 +113,7 @@ public class AI : MonoBehaviour {
 
             IslandController highestSelection = null;
             float selectedTotal = 0;
-            IslandController maxArmies = null;
+            IslandController strongestIsland = null;
             // The attack-ready island with the most armies is the origin used for all distance
             // measurements below.
             foreach (IslandController i in gameManager.GetIslands(owner))
@@ -121,20 +121,20 @@ public class AI : MonoBehaviour {
                 if (i.HasEnoughToAttack)
                 {
                     selectedTotal += Mathf.Floor(gameManager.GetAfterIncoming(i).Armies / 2);
-                    if (maxArmies == null)
+                    if (strongestIsland == null)
                     {
-                        maxArmies = i;
+                        strongestIsland = i;
                     }
-                    else if (i.Armies > maxArmies.Armies)
+                    else if (i.Armies > strongestIsland.Armies)
                     {
-                        maxArmies = i;
+                        strongestIsland = i;
                     }
                 }
             }
             // Nothing can attack, so there is nothing to score.
-            if (maxArmies == null) { return; }
+            if (strongestIsland == null) { return; }
             string debug = string.Empty;
-            float lowestScore = 0.0f;
+            float highestScore = 0.0f;
 
             int armyThreshold = 15;
             float maxArmy = 0.0f;
@@ -196,7 +196,7 @@ public class AI : MonoBehaviour {
                 if (phantIsland.owner != owner) { debug += i.islandID + ": Negative result: " + phantIsland.owner + ": " + phantIsland.Armies + " on island with " + i.Armies + ".\n"; continue; }
                 else { debug += i.islandID + ": Possible result: " + phantIsland.Armies + ": " + phantIsland.Armies + " on island with " + i.Armies + ".\n"; }
                 float modifiedArmies = phantIsland.Armies;
-                float dist = gameManager.getDistance(i, maxArmies);
+                float dist = gameManager.getDistance(i, strongestIsland);
                 // Power-ups shrink the divisor, so bigger bonuses raise the score more, from 5%
                 // for Plus10 up to 30% for DoubleGen.
                 if (i.PowerUpAvailable != IslandController.PowerUp.None)
@@ -222,12 +222,11 @@ public class AI : MonoBehaviour {
                 // 0.66.
                 float result = Mathf.Pow(modifiedArmies, 0.33f) * i.GetIslandSize() / (dist * ownerMultiplier);
                 debug += "\tScore: " + result + "\n";
-                // Keeps the highest score despite the variable's name. Scores below zero never
-                // win.
-                if (result > lowestScore)
+                // Scores below zero never win.
+                if (result > highestScore)
                 {
                     highestSelection = i;
-                    lowestScore = result;
+                    highestScore = result;
                     maxArmy = modifiedArmies;
                 }
             }
@@ -237,7 +236,7 @@ public class AI : MonoBehaviour {
                 return;
             }
             if (highestSelection != null){
-                debug += highestSelection.islandID + ": Attacking with total strength (" + selectedTotal +") with expected score: "+ lowestScore + " and result: " + maxArmy;
+                debug += highestSelection.islandID + ": Attacking with total strength (" + selectedTotal +") with expected score: "+ highestScore + " and result: " + maxArmy;
                 gameManager.Attack(owner, highestSelection);
                 // Restarts the minActionTime wait only after a real island attack.
                 lastAction = Time.time;
