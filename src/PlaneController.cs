@@ -30,7 +30,7 @@ public class PlaneController : OwnerData{
 		float step = speed * Time.deltaTime;
 
 		if (isDiving){
-			transform.position = Vector2.Lerp((Vector2)startDivePosition,Target.transform.position,(Time.time - diveStartTime)/diveTime);
+			transform.position = Vector2.Lerp(startDivePosition,Target.transform.position,(Time.time - diveStartTime)/diveTime);
 		} else if (isTurning){
 			transform.position = Vector2.MoveTowards(transform.position,turningTarget,step);
 		} else {
@@ -121,9 +121,9 @@ public class PlaneController : OwnerData{
 			turningTarget.y = fpu.transform.position.y;
 			turningTarget.z = fpu.transform.position.z;
 		} else {
-			float randomDist = 10f;
-			turningTarget.x = transform.position.x + (transform.forward.x * randomDist);
-			turningTarget.y = transform.position.y + (transform.forward.y * randomDist);
+			float returnDistance = 10f;
+			turningTarget.x = transform.position.x + (transform.forward.x * returnDistance);
+			turningTarget.y = transform.position.y + (transform.forward.y * returnDistance);
 			turningTarget.z = transform.position.z;
 		}
 		Target = GetComponentInParent<IslandController>();
