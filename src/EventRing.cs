@@ -20,8 +20,7 @@ public class EventRing : MonoBehaviour {
     /// </summary>
     public void SetRingColor(Color myColor)
     {
-        SpriteRenderer parentRenderer = GetComponent<SpriteRenderer>();
-        parentRenderer.color = myColor;
+        GetComponent<SpriteRenderer>().color = myColor;
     }
 
     /// <summary>

@@ -68,8 +68,7 @@ public class FloatingPowerUpController : OwnerData {
     {
         // The integer Range excludes its upper bound, so only 2, 3 or 4 come out: Plus10, Plus20
         // or Plus40. Random and None never do.
-        FloatingPowerUp choice = (FloatingPowerUp)Random.Range(2, 5);
-        return choice;
+        return (FloatingPowerUp)Random.Range(2, 5);
     }
 
     /// <summary>

@@ -297,11 +297,11 @@ public class GameManager : MonoBehaviour
             }
             findSpot = false;
 
-            FloatingPowerUpController fpu = Instantiate(
+            Instantiate(
                 FPUPrefab,
                 potential,
                 Quaternion.identity,
-                transform).GetComponent<FloatingPowerUpController>();
+                transform);
         }
 
     }
@@ -492,13 +492,11 @@ public class GameManager : MonoBehaviour
 
             if (hitted != null && hitted.GetComponent<IslandController>() != null)
             {
-                IslandController island = hitted.GetComponent<IslandController>();
-                possibleSelection = island;
+                possibleSelection = hitted.GetComponent<IslandController>();
             }
             else if (hitted != null && hitted.GetComponent<FloatingPowerUpController>() != null)
             {
-                FloatingPowerUpController FPU = hitted.GetComponent<FloatingPowerUpController>();
-                possibleSelection = FPU;
+                possibleSelection = hitted.GetComponent<FloatingPowerUpController>();
             }
         }
 
