@@ -163,10 +163,9 @@ public class IslandController : OwnerData{
 
 		Vector3 offset = new Vector3(0,0,-5);
 		PlaneController plane = Instantiate(planePrefab,transform.position+offset,transform.rotation).GetComponent<PlaneController>();
-		int sendSize = army;
-		plane.SetArmies(sendSize);
+		plane.SetArmies(army);
 		plane.SetOwner(owner);
-		SetArmies(Armies-sendSize);
+		SetArmies(Armies-army);
 		plane.Target = fpu;
 		plane.transform.parent = transform;
 
@@ -297,7 +296,7 @@ public class IslandController : OwnerData{
 	}
 
 	public static PowerUp GetRandomPowerUp(){
-		return (PowerUp)Random.Range(2,(int)(System.Enum.GetValues(typeof(PowerUp)).Length));
+		return (PowerUp)Random.Range(2,System.Enum.GetValues(typeof(PowerUp)).Length);
 	}
 }
 

@@ -6,11 +6,10 @@ public class IslandVisual : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		int count = islands.Length;
-		int picked = UnityEngine.Random.Range(0,count);
+		int picked = Random.Range(0,islands.Length);
 		SpriteRenderer sr = GetComponent<SpriteRenderer>();
 		sr.sprite = islands[picked];
-		transform.Rotate(new Vector3(0,0,1),UnityEngine.Random.Range(0f,360f));
+		transform.Rotate(new Vector3(0,0,1),Random.Range(0f,360f));
 	}
 
 	// Update is called once per frame
